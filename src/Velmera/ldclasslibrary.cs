@@ -1870,6 +1870,7 @@ namespace Velmera
                 Clearempslcommand.CommandText += " ON CONFLICT ON CONSTRAINT userlog_pkey DO UPDATE SET d_log = sysdate, c_event = :userid, n_pid = :pid, c_firm = :firm ";
                 {
                     var withBlock23 = Clearempslcommand;
+                    withBlock23.BindByName = true;
                     withBlock23.Parameters.Add("pid", tnprocessid);
                     withBlock23.Parameters.Add("firm", gcFirmnumber);
                     withBlock23.Parameters.Add("userid", tcSqluser);
