@@ -220,8 +220,8 @@ namespace Velmera
                     sqlstr = " Select " + gcFirmnumber + ".Cmcorpinfo.* ";
                     sqlstr = sqlstr + "       , branchset_Rep.cbranchcode AS corpbranchcode, branchset_Rep.cbranchcode AS reportbranch,branchset_Rep.ccitycode AS city, branchset_Rep.ncircle AS circle ";
                     sqlstr = sqlstr + "       , branchset_Rep.ctype AS branch_type, branchset_Rep.ccityzone, branchset_Rep.nform7opt,branchset_Rep.ncheckbkopt ";
-                    sqlstr = sqlstr + " From   " + gcFirmnumber + ".Cmcorpinfo_vw , systembb.branch_view  ";
-                    sqlstr = sqlstr + " Where  branch_view.cbranchcode = '" + lcBranchcode + "' ";
+                    sqlstr = sqlstr + " From   " + gcFirmnumber + ".Cmcorpinfo , systembb.branch_view branchset_Rep ";
+                    sqlstr = sqlstr + " Where  branchset_Rep.cbranchcode = '" + lcBranchcode + "' ";
 
                     new OracleDataAdapter(sqlstr, gcConn).Fill(moTemp);
                     if (moTemp.Rows.Count == 0)
@@ -1006,7 +1006,7 @@ namespace Velmera
                             sqlstr = sqlstr + gcFirmnumber + ".Concern ";
                             sqlstr = sqlstr + " Where Client.Cbranchcode = Concern.Cbranchcode ";
                             sqlstr = sqlstr + "   And Concern.Cuserid = '" + lcSqluser + "'";
-                            sqlstr = sqlstr + "   And Concern.Czone = Client.Czoncode ";
+                            sqlstr = sqlstr + "   And Concern.Czone = Client.Czonecode ";
                             new OracleDataAdapter(sqlstr, gcConn).Fill(moUsers);
                             // An empty mapping is fatal except for firms 1247 and 1411, which fall
                             // through to the fixed codes below.
@@ -1046,7 +1046,7 @@ namespace Velmera
                                 gnRowcounter = 0;
                                 for (gnRowcounter = 0; gnRowcounter <= moUsers.Rows.Count - 1; gnRowcounter++)
                                 {
-                                    gaSubbranchho[gnRowcounter] = moUsers.Rows[gnRowcounter]["Cbranchcode"].ToString();
+                                    gaSubbranchho[gnRowcounter] = moUsers.Rows[gnRowcounter]["Ccode"].ToString();
 
                                 }
                                 gaSubbranchho[gnRowcounter] = "";
@@ -1271,7 +1271,7 @@ namespace Velmera
                             gnRowcounter = 0;
                             for (gnRowcounter = 0; gnRowcounter <= moUsers.Rows.Count - 1; gnRowcounter++)
                             {
-                                gaSubbranchclient[gnRowcounter] = moUsers.Rows[gnRowcounter]["Cccode"].ToString();
+                                gaSubbranchclient[gnRowcounter] = moUsers.Rows[gnRowcounter]["Cbranchcode"].ToString();
                             }
                             gaSubbranchclient[gnRowcounter] = "";
                             gnClientfilter = 1;
@@ -1439,7 +1439,7 @@ namespace Velmera
                             gnRowcounter = 0;
                             for (gnRowcounter = 0; gnRowcounter <= moUsers.Rows.Count - 1; gnRowcounter++)
                             {
-                                gaSubbranchclient[gnRowcounter] = moUsers.Rows[gnRowcounter]["Cccode"].ToString();
+                                gaSubbranchclient[gnRowcounter] = moUsers.Rows[gnRowcounter]["Cbranchcode"].ToString();
                             }
                             gaSubbranchclient[gnRowcounter] = "";
                             gnClientfilter = 1;
