@@ -108,30 +108,34 @@ namespace Oracle.ManagedDataAccess.Client
 
     public class OracleParameter
     {
+        internal readonly string gcName;
+        internal readonly object gvValue;
+
         public OracleParameter(string tcName, object tvValue)
         {
-            ParameterName = tcName;
-            Value = tvValue;
+            gcName = tcName;
+            gvValue = tvValue;
         }
-
-        public string ParameterName { get; set; }
-
-        public object Value { get; set; }
     }
 
-    public class OracleParameterCollection : List<OracleParameter>
+    public class OracleParameterCollection
     {
+        internal readonly List<OracleParameter> gaItems = new List<OracleParameter>();
+
         public OracleParameter Add(string tcName, object tvValue)
         {
-            OracleParameter loParameter = new OracleParameter(tcName, tvValue);
-            Add(loParameter);
-            return loParameter;
+            return Add(new OracleParameter(tcName, tvValue));
         }
 
-        public new OracleParameter Add(OracleParameter toParameter)
+        public OracleParameter Add(OracleParameter toParameter)
         {
-            base.Add(toParameter);
+            gaItems.Add(toParameter);
             return toParameter;
+        }
+
+        public void Clear()
+        {
+            gaItems.Clear();
         }
     }
 
@@ -201,9 +205,10 @@ namespace Oracle.ManagedDataAccess.Client
                         i++;
                     }
                     string lcName = lcSql.Substring(lnStart, i - lnStart);
+                    List<OracleParameter> laParameters = Parameters.gaItems;
                     OracleParameter loParameter = BindByName
-                        ? Parameters.Find(p => string.Equals((p.ParameterName ?? "").TrimStart(':'), lcName, StringComparison.OrdinalIgnoreCase))
-                        : (lnPlaceholders < Parameters.Count ? Parameters[lnPlaceholders] : null);
+                        ? laParameters.Find(p => string.Equals((p.gcName ?? "").TrimStart(':'), lcName, StringComparison.OrdinalIgnoreCase))
+                        : (lnPlaceholders < laParameters.Count ? laParameters[lnPlaceholders] : null);
                     lnPlaceholders++;
                     if (loParameter == null)
                     {
@@ -211,7 +216,7 @@ namespace Oracle.ManagedDataAccess.Client
                     }
                     if (!BindByName || !loUsed.ContainsKey(loParameter))
                     {
-                        loCommand.Parameters.Add(new NpgsqlParameter { Value = loParameter.Value ?? DBNull.Value });
+                        loCommand.Parameters.Add(new NpgsqlParameter { Value = loParameter.gvValue ?? DBNull.Value });
                         loUsed[loParameter] = loCommand.Parameters.Count;
                     }
                     lcOut.Append('$').Append(BindByName ? loUsed[loParameter] : loCommand.Parameters.Count);
@@ -263,7 +268,7 @@ namespace Oracle.ManagedDataAccess.Client
 
     public class OracleException : DbException
     {
-        public OracleException(int tnNumber, string tcText)
+        internal OracleException(int tnNumber, string tcText)
             : base(tnNumber == 0 ? tcText : "ORA-" + tnNumber.ToString("00000") + ": " + tcText)
         {
             Number = tnNumber;
