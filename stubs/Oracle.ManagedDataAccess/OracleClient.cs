@@ -180,7 +180,6 @@ namespace Oracle.ManagedDataAccess.Client
             Dictionary<OracleParameter, int> loUsed = new Dictionary<OracleParameter, int>();
             StringBuilder lcOut = new StringBuilder();
             string lcSql = CommandText ?? "";
-            int lnPlaceholders = 0;
             int i = 0;
             while (i < lcSql.Length)
             {
@@ -205,11 +204,12 @@ namespace Oracle.ManagedDataAccess.Client
                         i++;
                     }
                     string lcName = lcSql.Substring(lnStart, i - lnStart);
+                    // By position, the placeholders bound so far count the parameters taken.
                     List<OracleParameter> laParameters = Parameters.gaItems;
+                    int lnBound = loCommand.Parameters.Count;
                     OracleParameter loParameter = BindByName
                         ? laParameters.Find(p => string.Equals((p.gcName ?? "").TrimStart(':'), lcName, StringComparison.OrdinalIgnoreCase))
-                        : (lnPlaceholders < laParameters.Count ? laParameters[lnPlaceholders] : null);
-                    lnPlaceholders++;
+                        : (lnBound < laParameters.Count ? laParameters[lnBound] : null);
                     if (loParameter == null)
                     {
                         throw new OracleException(1008, "not all variables bound");
