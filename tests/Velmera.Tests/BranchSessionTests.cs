@@ -34,6 +34,25 @@ namespace Velmera.Tests
             return string.Join(" ", taList.SkipLast(1).OrderBy(c => c));
         }
 
+        // A branch login with one filter flag of the corporate info set.
+        private static ldclasslibrary FlagLogin(string tcFlag)
+        {
+            Execute("UPDATE f100.cmcorpinfo SET " + tcFlag + " = 1");
+            ldclasslibrary loVelmera = new ldclasslibrary();
+            Assert.Equal("OK", BranchLogin(loVelmera));
+            Assert.Equal(1, loVelmera.gnClientfilter);
+            return loVelmera;
+        }
+
+        private static void AssertFilters(ldclasslibrary toVelmera, string tcHo, string tcClient, string tcRegion, string tcZonal)
+        {
+            Assert.Equal("O1 O2", Codes(toVelmera.gaSubbranchcode));
+            Assert.Equal(tcHo, Codes(toVelmera.gaSubbranchho));
+            Assert.Equal(tcClient, Codes(toVelmera.gaSubbranchclient));
+            Assert.Equal(tcRegion, Codes(toVelmera.gaRegionfilter));
+            Assert.Equal(tcZonal, Codes(toVelmera.gaZonalfilter));
+        }
+
         [Fact]
         public void Initconnection_opens_a_branch_session_without_sub_offices()
         {
@@ -67,66 +86,37 @@ namespace Velmera.Tests
         [InlineData("ndisable", "gnSubFamilyfilter")]
         public void Initconnection_builds_the_family_like_filters(string tcFlag, string tcField)
         {
-            Execute("UPDATE f100.cmcorpinfo SET " + tcFlag + " = 1");
-            ldclasslibrary loVelmera = new ldclasslibrary();
-
-            Assert.Equal("OK", BranchLogin(loVelmera));
+            ldclasslibrary loVelmera = FlagLogin(tcFlag);
 
             Assert.Equal(1, (int)typeof(ldclasslibrary).GetField(tcField).GetValue(loVelmera));
-            Assert.Equal(1, loVelmera.gnClientfilter);
-            Assert.Equal("O1 O2", Codes(loVelmera.gaSubbranchcode));
-            Assert.Equal("O1 O2", Codes(loVelmera.gaSubbranchho));
-            Assert.Equal("C1", Codes(loVelmera.gaSubbranchclient));
-            Assert.Equal("R2 R3", Codes(loVelmera.gaRegionfilter));
-            Assert.Equal("Z1 Z5", Codes(loVelmera.gaZonalfilter));
+            AssertFilters(loVelmera, "O1 O2", "C1", "R2 R3", "Z1 Z5");
         }
 
         [Fact]
         public void Initconnection_builds_the_dealer_filter()
         {
-            Execute("UPDATE f100.cmcorpinfo SET ndealerfilter = 1");
-            ldclasslibrary loVelmera = new ldclasslibrary();
-
-            Assert.Equal("OK", BranchLogin(loVelmera));
+            ldclasslibrary loVelmera = FlagLogin("ndealerfilter");
 
             Assert.Equal(1, loVelmera.gnDealerfilter);
-            Assert.Equal("O1 O2", Codes(loVelmera.gaSubbranchcode));
-            Assert.Equal("K1", Codes(loVelmera.gaSubbranchho));
-            Assert.Equal("K1 K3", Codes(loVelmera.gaSubbranchclient));
-            Assert.Equal("101 102", Codes(loVelmera.gaRegionfilter));
-            Assert.Equal("101 102", Codes(loVelmera.gaZonalfilter));
+            AssertFilters(loVelmera, "K1", "K1 K3", "101 102", "101 102");
         }
 
         [Fact]
         public void Initconnection_builds_the_current_dealer_filter()
         {
-            Execute("UPDATE f100.cmcorpinfo SET ncurdealerfilter = 1");
-            ldclasslibrary loVelmera = new ldclasslibrary();
-
-            Assert.Equal("OK", BranchLogin(loVelmera));
+            ldclasslibrary loVelmera = FlagLogin("ncurdealerfilter");
 
             Assert.Equal(1, loVelmera.gnCurDealerfilter);
-            Assert.Equal("O1 O2", Codes(loVelmera.gaSubbranchcode));
-            Assert.Equal("101", Codes(loVelmera.gaSubbranchho));
-            Assert.Equal("555", Codes(loVelmera.gaSubbranchclient));
-            Assert.Equal("101 102", Codes(loVelmera.gaRegionfilter));
-            Assert.Equal("101 102", Codes(loVelmera.gaZonalfilter));
+            AssertFilters(loVelmera, "101", "555", "101 102", "101 102");
         }
 
         [Fact]
         public void Initconnection_builds_the_cross_dealer_filter()
         {
-            Execute("UPDATE f100.cmcorpinfo SET ncrossdealerfilter = 1");
-            ldclasslibrary loVelmera = new ldclasslibrary();
-
-            Assert.Equal("OK", BranchLogin(loVelmera));
+            ldclasslibrary loVelmera = FlagLogin("ncrossdealerfilter");
 
             Assert.Equal(1, loVelmera.gnCrossdealerfilter);
-            Assert.Equal("O1 O2", Codes(loVelmera.gaSubbranchcode));
-            Assert.Equal("101", Codes(loVelmera.gaSubbranchho));
-            Assert.Equal("666", Codes(loVelmera.gaSubbranchclient));
-            Assert.Equal("101 102", Codes(loVelmera.gaRegionfilter));
-            Assert.Equal("101 102", Codes(loVelmera.gaZonalfilter));
+            AssertFilters(loVelmera, "101", "666", "101 102", "101 102");
         }
 
         [Fact]
