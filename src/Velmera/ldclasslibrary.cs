@@ -1866,8 +1866,9 @@ namespace Velmera
                 moTrans = gcConn.BeginTransaction();
 
                 Clearempslcommand.Transaction = moTrans;
-                Clearempslcommand.CommandText = "Insert into system.userlog values (sysdate,:userid,'LOGIN',:pid,:firm)";
-                Clearempslcommand.CommandText += " ON CONFLICT ON CONSTRAINT userlog_pkey DO UPDATE SET d_log = sysdate, c_event = :userid, n_pid = :pid, c_firm = :firm ";
+                Clearempslcommand.CommandText = "Merge into system.userlog using (Select :userid AS c_event From dual) loginuser on (userlog.c_event = loginuser.c_event)";
+                Clearempslcommand.CommandText += " When matched then update set d_log = sysdate, n_pid = :pid, c_firm = :firm ";
+                Clearempslcommand.CommandText += " When not matched then insert values (sysdate,:userid,'LOGIN',:pid,:firm)";
                 {
                     var withBlock23 = Clearempslcommand;
                     withBlock23.BindByName = true;

@@ -1,8 +1,8 @@
 // Stand-in for Oracle's ODP.NET client (Oracle.ManagedDataAccess.Client). No Oracle server can be
 // had here, so this hands the SQL on to PostgreSQL through Npgsql. It holds only the members that
 // the library calls, and carries the few Oracle-isms its SQL uses: :name bind variables (by
-// position unless BindByName), the word sysdate, and failures as OracleException with Oracle's
-// numbers. To run against a real Oracle server, reference the package Oracle.ManagedDataAccess.Core
+// position unless BindByName), the words sysdate and dual, and failures as OracleException with
+// Oracle's numbers. To run against a real Oracle server, reference the package Oracle.ManagedDataAccess.Core
 // instead of this project.
 using System;
 using System.Collections.Generic;
@@ -173,7 +173,7 @@ namespace Oracle.ManagedDataAccess.Client
 
         // Rewrites the Oracle text for PostgreSQL: each :name outside quoted text becomes $n, bound
         // by position (the n-th placeholder to the n-th parameter) or, with BindByName, by name;
-        // sysdate becomes the server's current date and time.
+        // sysdate becomes the server's current date and time, and dual Oracle's one-row table.
         internal NpgsqlCommand ToNpgsql()
         {
             NpgsqlCommand loCommand = new NpgsqlCommand { Connection = moConnection.moConn, Transaction = Transaction?.moTrans };
@@ -229,7 +229,8 @@ namespace Oracle.ManagedDataAccess.Client
                         i++;
                     }
                     string lcWord = lcSql.Substring(lnStart, i - lnStart);
-                    lcOut.Append(string.Equals(lcWord, "sysdate", StringComparison.OrdinalIgnoreCase) ? "LOCALTIMESTAMP(0)" : lcWord);
+                    lcOut.Append(string.Equals(lcWord, "sysdate", StringComparison.OrdinalIgnoreCase) ? "LOCALTIMESTAMP(0)"
+                        : string.Equals(lcWord, "dual", StringComparison.OrdinalIgnoreCase) ? "(Select 'X' AS dummy) dual" : lcWord);
                 }
                 else
                 {
