@@ -456,6 +456,12 @@ namespace Velmera
 
                 }
 
+                // Angles 2, 3 and 4, and any other angle not listed, have no query to run.
+                if (lcSql == "")
+                {
+                    gcErrormessage = "No query for angle selection " + tnAngleselection;
+                    return null;
+                }
 
                 moDataadapter = new OracleDataAdapter(lcSql, gcConn);
 

@@ -1922,7 +1922,7 @@ namespace Velmera
                 {
                     gcErrormessage += Constants.vbNewLine + Constants.vbNewLine + "Null Passwords not allowed";
                 }
-                else if (w.Number == 1014 || w.ErrorCode == 1090)
+                else if (w.Number == 1014 || w.Number == 1090)
                 {
                     gcErrormessage += Constants.vbNewLine + Constants.vbNewLine + "Close all  EXCEPT FIRST YOUR LOGIN and then Login";
                 }
@@ -1968,6 +1968,11 @@ namespace Velmera
                     gcErrormessage += "Oracle Error" + Constants.vbNewLine + Constants.vbNewLine + w.Message;
                 }
 
+                // Closing the connection also rolls back a login record that was not committed.
+                if (gcConn?.State == ConnectionState.Open)
+                {
+                    gcConn.Close();
+                }
                 return "NOT OK";
 
             }
@@ -1989,6 +1994,10 @@ namespace Velmera
                 // The last SQL text built is logged with the error, so the failing query can be
                 // identified.
                 WriteToErrorLog("", ex.StackTrace, gcErrormessage, gcFirmnumber, gcUserid + gcLoginipaddress, sqlstr);
+                if (gcConn?.State == ConnectionState.Open)
+                {
+                    gcConn.Close();
+                }
                 return null;
             }
         }
