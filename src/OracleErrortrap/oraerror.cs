@@ -331,9 +331,9 @@ namespace OracleErrortrap
                     // text of the trace.
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
-                        // The location is taken as everything from six characters past the start
-                        // of the first "line" through to the end of the trace.
-                        lcProgIterFunc = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        // The location is taken as everything from five characters past the start
+                        // of the first "line", the line number, through to the end of the trace.
+                        lcProgIterFunc = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 5));
                     }
                 }
                 // GetCurrentMethod is evaluated here inside the catch, so the name it yields is
