@@ -92,31 +92,16 @@ namespace Velmera.Tests
             AssertFilters(loVelmera, "O1 O2", "C1", "R2 R3", "Z1 Z5");
         }
 
-        [Fact]
-        public void Initconnection_builds_the_dealer_filter()
+        [Theory]
+        [InlineData("ndealerfilter", "gnDealerfilter", "K1", "K1 K3")]
+        [InlineData("ncurdealerfilter", "gnCurDealerfilter", "101", "555")]
+        [InlineData("ncrossdealerfilter", "gnCrossdealerfilter", "101", "666")]
+        public void Initconnection_builds_the_dealer_filters(string tcFlag, string tcField, string tcHo, string tcClient)
         {
-            ldclasslibrary loVelmera = FlagLogin("ndealerfilter");
+            ldclasslibrary loVelmera = FlagLogin(tcFlag);
 
-            Assert.Equal(1, loVelmera.gnDealerfilter);
-            AssertFilters(loVelmera, "K1", "K1 K3", "101 102", "101 102");
-        }
-
-        [Fact]
-        public void Initconnection_builds_the_current_dealer_filter()
-        {
-            ldclasslibrary loVelmera = FlagLogin("ncurdealerfilter");
-
-            Assert.Equal(1, loVelmera.gnCurDealerfilter);
-            AssertFilters(loVelmera, "101", "555", "101 102", "101 102");
-        }
-
-        [Fact]
-        public void Initconnection_builds_the_cross_dealer_filter()
-        {
-            ldclasslibrary loVelmera = FlagLogin("ncrossdealerfilter");
-
-            Assert.Equal(1, loVelmera.gnCrossdealerfilter);
-            AssertFilters(loVelmera, "101", "666", "101 102", "101 102");
+            Assert.Equal(1, (int)typeof(ldclasslibrary).GetField(tcField).GetValue(loVelmera));
+            AssertFilters(loVelmera, tcHo, tcClient, "101 102", "101 102");
         }
 
         [Fact]
