@@ -108,11 +108,11 @@ namespace Velmera
                 else if (tcFirmnumber == "1237") { gnSpecialnavigation = 3; }
                 else if (tcFirmnumber == "1238") { gnSpecialnavigation = 4; }
                 else if (tcFirmnumber == "1239") { gnSpecialnavigation = 5; }
-                DataTable moTable = new DataTable();
+                DataTable moBranchsettings = new DataTable();
                 DataTable moOptions = new DataTable();
-                DataTable moPasswordpolicy = new DataTable();
+                DataTable moGroupsettings = new DataTable();
                 DataTable moUsers = new DataTable();
-                DataTable moTemp = new DataTable();
+                DataTable moCorpinfo = new DataTable();
                 sqlstr = "";
                 sqlstr += "Select cipaddress , ntransrecv,ctransrecv,ntransdisp,ctransdisp, cholidaystr,ccomplaintstatus, nverifyalways,";
                 sqlstr += "		nweekoffday, cbcheco,ndodecimal,nengdatel,cpndatefld,    nindveh,     niadultstiff,";
@@ -123,10 +123,10 @@ namespace Velmera
                 sqlstr += "  From  " + tcFirmnumber + ".Enggset_vw,  System.branchset_vw ";
                 sqlstr += " Where Enggset_vw.Cbranchcode = branchset_vw.Cbranchcode ";
                 sqlstr += "   And branchset_vw.cbranchcode = '" + lcBranchcode + "'";
-                new OracleDataAdapter(sqlstr, gcConn).Fill(moTable);
+                new OracleDataAdapter(sqlstr, gcConn).Fill(moBranchsettings);
                 // With no branch settings row for this branch, the connection is closed and null
                 // is returned before any other setting is read.
-                if (moTable.Rows.Count == 0)
+                if (moBranchsettings.Rows.Count == 0)
                 {
                     gcErrormessage = "File Settings not done";
                     if (gcConn.State == ConnectionState.Open)
@@ -134,18 +134,18 @@ namespace Velmera
                         gcConn.Close();
                     }
                     moOptions.Dispose();
-                    moTable.Dispose();
-                    moTemp.Dispose();
+                    moBranchsettings.Dispose();
+                    moCorpinfo.Dispose();
                     moUsers.Dispose();
-                    moPasswordpolicy.Dispose();
+                    moGroupsettings.Dispose();
                     moOptions = null;
-                    moTable = null;
-                    moTemp = null;
+                    moBranchsettings = null;
+                    moCorpinfo = null;
                     moUsers = null;
-                    moPasswordpolicy = null;
+                    moGroupsettings = null;
                     return null;
                 }
-                gcLoginipaddress = moTable.Rows[0]["cipaddress"].ToString();
+                gcLoginipaddress = moBranchsettings.Rows[0]["cipaddress"].ToString();
 
                 sqlstr = "";
                 sqlstr += " Select Trim(Cpwdpolicy) AS Cpwdpolicy, cprogoptions.* ";
@@ -170,16 +170,16 @@ namespace Velmera
                     }
                     moOptions.Dispose();
                     moconfig.Dispose();
-                    moTable.Dispose();
-                    moTemp.Dispose();
+                    moBranchsettings.Dispose();
+                    moCorpinfo.Dispose();
                     moUsers.Dispose();
-                    moPasswordpolicy.Dispose();
+                    moGroupsettings.Dispose();
                     moOptions = null;
                     moconfig = null;
-                    moTable = null;
-                    moTemp = null;
+                    moBranchsettings = null;
+                    moCorpinfo = null;
                     moUsers = null;
-                    moPasswordpolicy = null;
+                    moGroupsettings = null;
                     return null;
                 }
                 gcOracledmpdir = Convert.ToString(moconfig.Rows[0]["C_Windows_log"]);
@@ -190,18 +190,18 @@ namespace Velmera
                 sqlstr += "     , '' ";
                 sqlstr += "   From " + tcFirmnumber + ".Cgrpset_vw   ";
                 sqlstr += "  Where Namndx = 'RIBBONORDER' ";
-                new OracleDataAdapter(sqlstr, gcConn).Fill(moPasswordpolicy);
+                new OracleDataAdapter(sqlstr, gcConn).Fill(moGroupsettings);
 
                 // The Cgrpset row is optional. Without it these fields keep whatever values they
                 // held before, except gcGlobalonMarket, which was reset to "N" above.
-                if (moPasswordpolicy.Rows.Count > 0)
+                if (moGroupsettings.Rows.Count > 0)
                 {
-                    gcReportorder = moPasswordpolicy.Rows[0]["Cribbonorder"].ToString().Trim();
-                    gcIgnoredecimal = moPasswordpolicy.Rows[0]["Nignore"].ToString();
-                    gcRunningbalance = moPasswordpolicy.Rows[0]["Crunbal"].ToString();
-                    gcGlobalonMarket = moPasswordpolicy.Rows[0]["Cosonmarket"].ToString();
-                    gcGlobalosonly = moPasswordpolicy.Rows[0]["Cosonly"].ToString();
-                    gcFinancialsorting = moPasswordpolicy.Rows[0]["Cgfinsort"].ToString();
+                    gcReportorder = moGroupsettings.Rows[0]["Cribbonorder"].ToString().Trim();
+                    gcIgnoredecimal = moGroupsettings.Rows[0]["Nignore"].ToString();
+                    gcRunningbalance = moGroupsettings.Rows[0]["Crunbal"].ToString();
+                    gcGlobalonMarket = moGroupsettings.Rows[0]["Cosonmarket"].ToString();
+                    gcGlobalosonly = moGroupsettings.Rows[0]["Cosonly"].ToString();
+                    gcFinancialsorting = moGroupsettings.Rows[0]["Cgfinsort"].ToString();
                 }
 
                 // Only these two firm numbers set the encryption fields. For other firms the
@@ -223,8 +223,8 @@ namespace Velmera
                     sqlstr = sqlstr + " From   " + gcFirmnumber + ".Cmcorpinfo , systembb.branch_view branchset_Rep ";
                     sqlstr = sqlstr + " Where  branchset_Rep.cbranchcode = '" + lcBranchcode + "' ";
 
-                    new OracleDataAdapter(sqlstr, gcConn).Fill(moTemp);
-                    if (moTemp.Rows.Count == 0)
+                    new OracleDataAdapter(sqlstr, gcConn).Fill(moCorpinfo);
+                    if (moCorpinfo.Rows.Count == 0)
                     {
                         gcErrormessage = "Corporate Info Not Saved ";
                         if (gcConn.State == ConnectionState.Open)
@@ -233,29 +233,29 @@ namespace Velmera
                         }
                         moOptions.Dispose();
                         moconfig.Dispose();
-                        moTable.Dispose();
-                        moTemp.Dispose();
+                        moBranchsettings.Dispose();
+                        moCorpinfo.Dispose();
                         moUsers.Dispose();
-                        moPasswordpolicy.Dispose();
+                        moGroupsettings.Dispose();
                         moOptions = null;
                         moconfig = null;
-                        moTable = null;
-                        moTemp = null;
+                        moBranchsettings = null;
+                        moCorpinfo = null;
                         moUsers = null;
-                        moPasswordpolicy = null;
+                        moGroupsettings = null;
                         return null;
                     }
 
-                    if (moTemp.Rows.Count > 0)
+                    if (moCorpinfo.Rows.Count > 0)
                     {
                         // The corporate branch replaces the "HO" defaults only when the caller
                         // passed no branch id. An explicit branch id always wins.
-                        if (moTemp.Rows[0]["corpbranchcode"].ToString() != string.Empty)
+                        if (moCorpinfo.Rows[0]["corpbranchcode"].ToString() != string.Empty)
                         {
                             if (tcBranchid.Trim() == "")
                             {
-                                gcBranchid = "B" + moTemp.Rows[0]["corpbranchcode"].ToString();
-                                gcBranchcode = moTemp.Rows[0]["corpbranchcode"].ToString();
+                                gcBranchid = "B" + moCorpinfo.Rows[0]["corpbranchcode"].ToString();
+                                gcBranchcode = moCorpinfo.Rows[0]["corpbranchcode"].ToString();
                             }
                         }
 
@@ -263,14 +263,14 @@ namespace Velmera
 
                     // Convert.ToInt16 throws on a DBNull column. A null flag in corporate info
                     // therefore ends in the general catch, which returns null.
-                    gnSubho = Convert.ToInt16(moTemp.Rows[0]["nupdhubo"]);
-                    gnAccessControl = Convert.ToInt16(moTemp.Rows[0]["naccesscontrol"]);
+                    gnSubho = Convert.ToInt16(moCorpinfo.Rows[0]["nupdhubo"]);
+                    gnAccessControl = Convert.ToInt16(moCorpinfo.Rows[0]["naccesscontrol"]);
 
                     // With gnSubho 0, any per-user filter flag in corporate info rejects the
                     // login, because those filters are only built in the gnSubho 1 path.
                     if (gnSubho == 0)
                     {
-                        if (Convert.ToInt16(moTemp.Rows[0]["nfamilyfilter"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["ndisable"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["nIntroducer"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["nTeampleader"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["nrelationship"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["ndealerfilter"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["ncurdealerfilter"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["ncrossdealerfilter"]) == 1)
+                        if (Convert.ToInt16(moCorpinfo.Rows[0]["nfamilyfilter"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["ndisable"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["nIntroducer"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["nTeampleader"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["nrelationship"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["ndealerfilter"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["ncurdealerfilter"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["ncrossdealerfilter"]) == 1)
                         {
                             gcErrormessage = "Pl Contact Admin To Do Family/Introducer/Teamleader/Relationship/Dealer/CurDealer/CorssDealer Filter Settings";
                             if (gcConn.State == ConnectionState.Open)
@@ -279,16 +279,16 @@ namespace Velmera
                             }
                             moOptions.Dispose();
                             moconfig.Dispose();
-                            moTable.Dispose();
-                            moTemp.Dispose();
+                            moBranchsettings.Dispose();
+                            moCorpinfo.Dispose();
                             moUsers.Dispose();
-                            moPasswordpolicy.Dispose();
+                            moGroupsettings.Dispose();
                             moOptions = null;
                             moconfig = null;
-                            moTable = null;
-                            moTemp = null;
+                            moBranchsettings = null;
+                            moCorpinfo = null;
                             moUsers = null;
-                            moPasswordpolicy = null;
+                            moGroupsettings = null;
                             return null;
                         }
 
@@ -300,7 +300,7 @@ namespace Velmera
                     // before that, whenever any flag is set.
                     if (gnSubho == 1)
                     {
-                        if (Convert.ToInt16(moTemp.Rows[0]["nfamilyfilter"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["ndisable"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["nIntroducer"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["nTeampleader"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["nrelationship"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["ndealerfilter"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["ncurdealerfilter"]) == 1 || Convert.ToInt16(moTemp.Rows[0]["ncrossdealerfilter"]) == 1)
+                        if (Convert.ToInt16(moCorpinfo.Rows[0]["nfamilyfilter"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["ndisable"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["nIntroducer"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["nTeampleader"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["nrelationship"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["ndealerfilter"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["ncurdealerfilter"]) == 1 || Convert.ToInt16(moCorpinfo.Rows[0]["ncrossdealerfilter"]) == 1)
                         {
                             gnIndividuallogin = 1;
                             sqlstr = " Select Distinct Cbranchcode";
@@ -318,16 +318,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
 
@@ -350,9 +350,9 @@ namespace Velmera
 
                         }
 
-                        if (Convert.ToInt16(moTemp.Rows[0]["nfamilyfilter"]) == 1)
+                        if (Convert.ToInt16(moCorpinfo.Rows[0]["nfamilyfilter"]) == 1)
                         {
-                            gnFamilyfilter = Convert.ToInt16(moTemp.Rows[0]["nfamilyfilter"]);
+                            gnFamilyfilter = Convert.ToInt16(moCorpinfo.Rows[0]["nfamilyfilter"]);
                             sqlstr = " Select Distinct Cbranchcode ";
                             sqlstr = sqlstr + "  From " + gcFirmnumber + ".Cbr_user_vw ";
                             sqlstr = sqlstr + " Where Cbr_user_vw.Cuserid = '" + lcSqluser + "'";
@@ -375,16 +375,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
 
@@ -414,16 +414,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
 
@@ -514,9 +514,9 @@ namespace Velmera
 
 
                         }
-                        else if (Convert.ToInt16(moTemp.Rows[0]["nIntroducer"]) == 1)
+                        else if (Convert.ToInt16(moCorpinfo.Rows[0]["nIntroducer"]) == 1)
                         {
-                            gnIntroducerfilter = Convert.ToInt16(moTemp.Rows[0]["nIntroducer"]);
+                            gnIntroducerfilter = Convert.ToInt16(moCorpinfo.Rows[0]["nIntroducer"]);
                             sqlstr = " Select Distinct Cbranchcode ";
                             sqlstr = sqlstr + "  From " + gcFirmnumber + ".Cbr_user_vw ";
                             sqlstr = sqlstr + " Where Cbr_user_vw.Cuserid = '" + lcSqluser + "'";
@@ -537,16 +537,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
                             gaSubbranchho = new string[moUsers.Rows.Count + 1];
@@ -574,16 +574,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
 
@@ -673,9 +673,9 @@ namespace Velmera
                             gaZonalfilter[gnRowcounter] = "";
 
                         }
-                        else if (Convert.ToInt16(moTemp.Rows[0]["nrelationship"]) == 1)
+                        else if (Convert.ToInt16(moCorpinfo.Rows[0]["nrelationship"]) == 1)
                         {
-                            gnRelationshipfilter = Convert.ToInt16(moTemp.Rows[0]["nrelationship"]);
+                            gnRelationshipfilter = Convert.ToInt16(moCorpinfo.Rows[0]["nrelationship"]);
                             sqlstr = " Select Distinct Cbranchcode ";
                             sqlstr = sqlstr + "  From " + gcFirmnumber + ".Cbr_user_vw ";
                             sqlstr = sqlstr + " Where Cbr_user_vw.Cuserid = '" + lcSqluser + "'";
@@ -696,16 +696,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
                             gaSubbranchho = new string[moUsers.Rows.Count + 1];
@@ -733,16 +733,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
 
@@ -833,9 +833,9 @@ namespace Velmera
 
 
                         }
-                        else if (Convert.ToInt16(moTemp.Rows[0]["nTeampleader"]) == 1)
+                        else if (Convert.ToInt16(moCorpinfo.Rows[0]["nTeampleader"]) == 1)
                         {
-                            gnTeamleaderfilter = Convert.ToInt16(moTemp.Rows[0]["nTeampleader"]);
+                            gnTeamleaderfilter = Convert.ToInt16(moCorpinfo.Rows[0]["nTeampleader"]);
                             sqlstr = " Select Distinct Cbranchcode ";
                             sqlstr = sqlstr + "  From " + gcFirmnumber + ".Cbr_user_vw ";
                             sqlstr = sqlstr + " Where Cbr_user_vw.Cuserid = '" + lcSqluser + "'";
@@ -856,16 +856,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
                             gaSubbranchho = new string[moUsers.Rows.Count + 1];
@@ -893,16 +893,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
 
@@ -996,9 +996,9 @@ namespace Velmera
 
                         }
 
-                        else if (Convert.ToInt16(moTemp.Rows[0]["ndealerfilter"]) == 1)
+                        else if (Convert.ToInt16(moCorpinfo.Rows[0]["ndealerfilter"]) == 1)
                         {
-                            gnDealerfilter = Convert.ToInt16(moTemp.Rows[0]["ndealerfilter"]);
+                            gnDealerfilter = Convert.ToInt16(moCorpinfo.Rows[0]["ndealerfilter"]);
                            
                             
                             sqlstr = " Select Distinct Client.Ccode ";
@@ -1019,16 +1019,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
                             if (moUsers.Rows.Count == 0 && (gcFirmnumber == "1247" || gcFirmnumber == "1411"))
@@ -1069,16 +1069,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
 
@@ -1187,9 +1187,9 @@ namespace Velmera
                         }
 
 
-                        else if (Convert.ToInt16(moTemp.Rows[0]["ncurdealerfilter"]) == 1)
+                        else if (Convert.ToInt16(moCorpinfo.Rows[0]["ncurdealerfilter"]) == 1)
                         {
-                            gnCurDealerfilter = Convert.ToInt16(moTemp.Rows[0]["ncurdealerfilter"]);
+                            gnCurDealerfilter = Convert.ToInt16(moCorpinfo.Rows[0]["ncurdealerfilter"]);
                             
                             
                             sqlstr = " Select Distinct Expdlyprc_vw.Cbranchcode ";
@@ -1207,16 +1207,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
 
@@ -1254,16 +1254,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
 
@@ -1365,9 +1365,9 @@ namespace Velmera
 
                         }
 
-                        else if (Convert.ToInt16(moTemp.Rows[0]["ncrossdealerfilter"]) == 1)
+                        else if (Convert.ToInt16(moCorpinfo.Rows[0]["ncrossdealerfilter"]) == 1)
                         {
-                            gnCrossdealerfilter = Convert.ToInt16(moTemp.Rows[0]["ncrossdealerfilter"]);
+                            gnCrossdealerfilter = Convert.ToInt16(moCorpinfo.Rows[0]["ncrossdealerfilter"]);
 
                             sqlstr = " Select Distinct Prcfrommst.Cbranchcode ";
                             sqlstr = sqlstr + "  From " + gcFirmnumber + ".Prcfrommst, ";
@@ -1384,16 +1384,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
 
@@ -1422,16 +1422,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
 
@@ -1530,9 +1530,9 @@ namespace Velmera
                             gaZonalfilter[gnRowcounter] = "";
 
                         }
-                        else if (Convert.ToInt16(moTemp.Rows[0]["ndisable"]) == 1)
+                        else if (Convert.ToInt16(moCorpinfo.Rows[0]["ndisable"]) == 1)
                         {
-                            gnSubFamilyfilter = Convert.ToInt16(moTemp.Rows[0]["ndisable"]);
+                            gnSubFamilyfilter = Convert.ToInt16(moCorpinfo.Rows[0]["ndisable"]);
                             sqlstr = " Select Distinct Cbranchcode ";
                             sqlstr = sqlstr + "  From " + gcFirmnumber + ".Cbr_user_vw ";
                             sqlstr = sqlstr + " Where Cbr_user_vw.Cuserid = '" + lcSqluser + "'";
@@ -1553,16 +1553,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
                             gaSubbranchho = new string[moUsers.Rows.Count + 1];
@@ -1588,16 +1588,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
 
@@ -1710,16 +1710,16 @@ namespace Velmera
                                 }
                                 moOptions.Dispose();
                                 moconfig.Dispose();
-                                moTable.Dispose();
-                                moTemp.Dispose();
+                                moBranchsettings.Dispose();
+                                moCorpinfo.Dispose();
                                 moUsers.Dispose();
-                                moPasswordpolicy.Dispose();
+                                moGroupsettings.Dispose();
                                 moOptions = null;
                                 moconfig = null;
-                                moTable = null;
-                                moTemp = null;
+                                moBranchsettings = null;
+                                moCorpinfo = null;
                                 moUsers = null;
-                                moPasswordpolicy = null;
+                                moGroupsettings = null;
                                 return null;
                             }
                             // This makes sure the login branch is always in the list. The filter
@@ -1856,21 +1856,21 @@ namespace Velmera
                     }
                 }
 
-                OracleCommand Clearempslcommand = gcConn.CreateCommand();
+                OracleCommand moLogincommand = gcConn.CreateCommand();
 
-                Clearempslcommand.CommandType = System.Data.CommandType.Text;
+                moLogincommand.CommandType = System.Data.CommandType.Text;
                 moTrans = null;
 
                 // The login record is written in its own transaction and committed at once,
                 // independent of anything read above.
                 moTrans = gcConn.BeginTransaction();
 
-                Clearempslcommand.Transaction = moTrans;
-                Clearempslcommand.CommandText = "Merge into system.userlog using (Select :userid AS c_event From dual) loginuser on (userlog.c_event = loginuser.c_event)";
-                Clearempslcommand.CommandText += " When matched then update set d_log = sysdate, n_pid = :pid, c_firm = :firm ";
-                Clearempslcommand.CommandText += " When not matched then insert values (sysdate,:userid,'LOGIN',:pid,:firm)";
+                moLogincommand.Transaction = moTrans;
+                moLogincommand.CommandText = "Merge into system.userlog using (Select :userid AS c_event From dual) loginuser on (userlog.c_event = loginuser.c_event)";
+                moLogincommand.CommandText += " When matched then update set d_log = sysdate, n_pid = :pid, c_firm = :firm ";
+                moLogincommand.CommandText += " When not matched then insert values (sysdate,:userid,'LOGIN',:pid,:firm)";
                 {
-                    var withBlock23 = Clearempslcommand;
+                    var withBlock23 = moLogincommand;
                     withBlock23.BindByName = true;
                     withBlock23.Parameters.Add("pid", tnprocessid);
                     withBlock23.Parameters.Add("firm", gcFirmnumber);
@@ -1878,33 +1878,33 @@ namespace Velmera
 
                     int odl = withBlock23.ExecuteNonQuery();
                     moTrans.Commit();
-                    Clearempslcommand.Parameters.Clear();
+                    moLogincommand.Parameters.Clear();
 
-                    Clearempslcommand.Dispose(); Clearempslcommand = null;
+                    moLogincommand.Dispose(); moLogincommand = null;
                 }
 
                 // Rows are cleared and tables disposed on the success path. The open connection is
                 // left in gcConn for the rest of the session.
                 moTrans?.Dispose();
                 moTrans = null;
-                moTemp?.Rows?.Clear();
-                moTable?.Rows?.Clear();
+                moCorpinfo?.Rows?.Clear();
+                moBranchsettings?.Rows?.Clear();
                 moconfig?.Rows?.Clear();
                 moUsers?.Rows?.Clear();
                 moOptions?.Rows?.Clear();
-                moPasswordpolicy?.Rows?.Clear();
+                moGroupsettings?.Rows?.Clear();
                 moOptions?.Dispose();
                 moconfig?.Dispose();
-                moTable?.Dispose();
-                moTemp?.Dispose();
+                moBranchsettings?.Dispose();
+                moCorpinfo?.Dispose();
                 moUsers?.Dispose();
-                moPasswordpolicy?.Dispose();
+                moGroupsettings?.Dispose();
                 moOptions = null;
                 moconfig = null;
-                moTable = null;
-                moTemp = null;
+                moBranchsettings = null;
+                moCorpinfo = null;
                 moUsers = null;
-                moPasswordpolicy = null;
+                moGroupsettings = null;
                 gcErrormessage = "OK";
                 return gcErrormessage;
 
