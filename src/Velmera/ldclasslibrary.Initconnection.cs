@@ -21,8 +21,7 @@ namespace Velmera
             string sqlstr = "";
             try
             {
-                string sqlConn = null;
-                sqlConn = "Data Source=" + tcSqlsource + ";User ID= " + tcSqluser
+                string sqlConn = "Data Source=" + tcSqlsource + ";User ID= " + tcSqluser
                               + " ;Password= " + tcSQlpassword + " ";
               
 
@@ -79,8 +78,8 @@ namespace Velmera
                 {
                     gcBranchid = tcBranchid;
                     // The branch code is the branch id without its first character, e.g. "B012"
-                    // gives "012". Line 226 rebuilds the id the other way by prefixing "B". A
-                    // one-character id gives an empty branch code.
+                    // gives "012". The corporate branch read below becomes an id the other way, by
+                    // prefixing "B". A one-character id gives an empty branch code.
                     gcBranchcode = tcBranchid.Substring(1);
                 }
                 else
@@ -97,8 +96,6 @@ namespace Velmera
                     gcErrormessage = "Connection Broken. Pl Contact EDP";
                     return "NOT OK";
                 }
-
-                int tnfirmopt = -1;
 
                 // gnSpecialnavigation is set only for these firm numbers. For any other firm it
                 // keeps its previous value.
@@ -156,8 +153,7 @@ namespace Velmera
                 System.Data.DataTable moconfig = new System.Data.DataTable();
                 sqlstr = "";
                 sqlstr = "Select C_Windows_log from system.config";
-                OracleDataAdapter Configdataadapter = new OracleDataAdapter(sqlstr, gcConn);
-                int ncntconfig = Configdataadapter.Fill(moconfig);
+                new OracleDataAdapter(sqlstr, gcConn).Fill(moconfig);
                 // The config table must have a row with a non-empty C_Windows_log value. That
                 // value becomes gcOracledmpdir.
                 if ((moconfig.Rows.Count == 0) || (String.IsNullOrEmpty(Convert.ToString(moconfig.Rows[0]["C_Windows_log"]))))
@@ -211,8 +207,7 @@ namespace Velmera
                     gcEncrdata = "Y";
                     gcEncrkey = "NS";
                 }
-                int tnprocessid = 0;
-                tnprocessid = System.Diagnostics.Process.GetCurrentProcess().Id;
+                int lnProcessid = System.Diagnostics.Process.GetCurrentProcess().Id;
                 OracleTransaction moTrans;
                 if (tlOleclass)
                 {
@@ -1859,8 +1854,6 @@ namespace Velmera
                 OracleCommand moLogincommand = gcConn.CreateCommand();
 
                 moLogincommand.CommandType = System.Data.CommandType.Text;
-                moTrans = null;
-
                 // The login record is written in its own transaction and committed at once,
                 // independent of anything read above.
                 moTrans = gcConn.BeginTransaction();
@@ -1869,19 +1862,16 @@ namespace Velmera
                 moLogincommand.CommandText = "Merge into system.userlog using (Select :userid AS c_event From dual) loginuser on (userlog.c_event = loginuser.c_event)";
                 moLogincommand.CommandText += " When matched then update set d_log = sysdate, n_pid = :pid, c_firm = :firm ";
                 moLogincommand.CommandText += " When not matched then insert values (sysdate,:userid,'LOGIN',:pid,:firm)";
-                {
-                    var withBlock23 = moLogincommand;
-                    withBlock23.BindByName = true;
-                    withBlock23.Parameters.Add("pid", tnprocessid);
-                    withBlock23.Parameters.Add("firm", gcFirmnumber);
-                    withBlock23.Parameters.Add("userid", tcSqluser);
+                moLogincommand.BindByName = true;
+                moLogincommand.Parameters.Add("pid", lnProcessid);
+                moLogincommand.Parameters.Add("firm", gcFirmnumber);
+                moLogincommand.Parameters.Add("userid", tcSqluser);
 
-                    int odl = withBlock23.ExecuteNonQuery();
-                    moTrans.Commit();
-                    moLogincommand.Parameters.Clear();
+                moLogincommand.ExecuteNonQuery();
+                moTrans.Commit();
+                moLogincommand.Parameters.Clear();
 
-                    moLogincommand.Dispose(); moLogincommand = null;
-                }
+                moLogincommand.Dispose(); moLogincommand = null;
 
                 // Rows are cleared and tables disposed on the success path. The open connection is
                 // left in gcConn for the rest of the session.
