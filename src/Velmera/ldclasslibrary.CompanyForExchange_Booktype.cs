@@ -15,7 +15,7 @@ namespace Velmera
     {
         public DataTable CompanyForExchange_Booktype(string tcExchangecode, string tcBooktypecode, int tnFullstkcode, string tcDbfalias, int tnIndexorder, int tnDatasessionid, string tcMainstring, int tnAngleselection)
         {
-            DataTable Lotable = new DataTable();
+            DataTable loTable = new DataTable();
 
             string lcSql = "";
 
@@ -470,11 +470,11 @@ namespace Velmera
                     moDataadapter.SelectCommand.Parameters.Add(loParameter);
                 }
 
-                int nRowaffected = moDataadapter.Fill(Lotable);
+                moDataadapter.Fill(loTable);
 
-                gcErrormessage = "No of Records Returned From Server : " + Lotable.Rows.Count.ToString();
+                gcErrormessage = "No of Records Returned From Server : " + loTable.Rows.Count.ToString();
 
-                return Lotable;
+                return loTable;
             }
             catch (Exception err)
             {
