@@ -322,7 +322,7 @@ namespace OracleErrortrap
             {
                 // This stays empty when the stack trace holds no "line" marker. In that case the
                 // message below ends just after the method name.
-                string lcProgIterFunc = string.Empty;
+                string lcLocation = string.Empty;
                 // The stack trace includes "line" followed by a number only when debug symbols are
                 // available. Without them, no location is appended.
                 if (Regex.IsMatch(ex.StackTrace, "line"))
@@ -333,13 +333,13 @@ namespace OracleErrortrap
                     {
                         // The location is taken as everything from five characters past the start
                         // of the first "line", the line number, through to the end of the trace.
-                        lcProgIterFunc = Convert.ToString(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 5));
+                        lcLocation = ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 5);
                     }
                 }
                 // GetCurrentMethod is evaluated here inside the catch, so the name it yields is
                 // "Oraclegenericerror". It does not give the caller's name. The asterisks and the
                 // newline set the layout of the text the user sees.
-                loVelmera.gcErrormessage = "Program Error In:*****************" + ex.Message + Environment.NewLine + "Function name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + ". " + lcProgIterFunc;
+                loVelmera.gcErrormessage = "Program Error In:*****************" + ex.Message + Environment.NewLine + "Function name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + ". " + lcLocation;
                 // Unlike the first branch, this logs the stack trace rather than the database
                 // message. The log entry therefore records where the lookup itself failed.
                 loVelmera.WriteToErrorLog("PIOSE", ex.StackTrace, loVelmera.gcErrormessage, loVelmera.gcFirmnumber, "Oracle Error", "");
