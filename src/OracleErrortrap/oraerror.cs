@@ -306,8 +306,6 @@ namespace OracleErrortrap
                 }
                 else if (tcErrormessage.IndexOf("ORA-") > 0)
                 {
-                    int ai = tcErrormessage.IndexOf("ORA-");
-                    tcErrormessage.Substring(10, ai - 11);
                     loVelmera.gcErrormessage = "Database Error " + tcErrormessage;
                 }
                 else
